@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace KeyMouseOverlay
+{
+    public partial class App : Application
+    {
+    }
+}
