@@ -23,6 +23,8 @@ namespace KeyMouseOverlay
             ThemeManager.ApplyToNewWindow(this);
             SelectedColor = initial;
             SetFromColor(initial);
+            // Closing by keyboard or title bar during the eyedropper must unhook too.
+            Closed += (_, _) => StopEyedropper();
         }
 
         /// <summary>Update the preview, hex box, and all sliders to reflect a color (no change events).</summary>
