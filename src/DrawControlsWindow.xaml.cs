@@ -110,6 +110,9 @@ namespace KeyMouseOverlay
                 {
                     _customColor = picker.SelectedColor;
                     ColorChanged?.Invoke(this, _customColor);
+                    // Deselect so that choosing "Custom..." again reopens the picker; the empty
+                    // selection raises no ColorChanged.
+                    CmbPenColor.SelectedIndex = -1;
                 }
                 else
                 {
