@@ -150,7 +150,7 @@ namespace KeyMouseOverlay
             var accent = (Brush?)TryFindResource("BrushAccent");
             var normal = (Brush?)TryFindResource("BrushControlBackground");
             foreach (var b in new[] { BtnToolPen, BtnToolRectangle, BtnToolEllipse, BtnToolArrow })
-                b.Background = (object)b == active ? accent : normal;
+                b.Background = b == active ? accent : normal;
         }
 
         private void BtnClear_Click(object sender, RoutedEventArgs e)
